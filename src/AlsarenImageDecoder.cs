@@ -11,10 +11,9 @@ namespace Alsaren.vCloud.Common.Vid2.Codec
         /// </summary>
         private Bitmap AlsarenImageToImage(AlsarenImage image)
         {
-            using (var stream = new MemoryStream(image.ImageData))
-            {
-                return new Bitmap(stream);
-            }
+            // The Bitmap reads from its stream for as long as it lives, so the stream is not disposed here.
+            var stream = new MemoryStream(image.ImageData);
+            return new Bitmap(stream);
         }
 
         public Bitmap Decode(AlsarenImage image)

@@ -52,9 +52,9 @@ namespace Alsaren.vCloud.Common.Vid2.Codec
                 var x = (int)(image.Width * _xScale);
                 var y = (int)(image.Height * _yScale);
 
-                // Only when the flag is set and both scales are 1 is the source encoded directly;
-                // otherwise a resized copy is always made, even at scale 1.
-                if (_xScale == 1 && _yScale == 1 && newBitmapWhenDefaultScale)
+                // At scale 1 the source is encoded directly unless the flag asks for a new bitmap;
+                // otherwise a resized copy is made.
+                if (_xScale == 1 && _yScale == 1 && !newBitmapWhenDefaultScale)
                 {
                     return GetBytesFromStream(image, compressLevel);
                 }
@@ -113,11 +113,13 @@ namespace Alsaren.vCloud.Common.Vid2.Codec
                                 if (jgpEncoder != null)
                                 {
                                     var myEncoder           = Encoder.Quality;
-                                    var myEncoderParameters = new EncoderParameters(1);
-                                    var myEncoderParameter  = new EncoderParameter(myEncoder, 50L);
-                                    myEncoderParameters.Param[0] = myEncoderParameter;
-                                    newBitmap.Save(outputStream, jgpEncoder, myEncoderParameters); 
-                                    bytes = outputStream.ToArray();
+                                    using (var myEncoderParameters = new EncoderParameters(1))
+                                    {
+                                        var myEncoderParameter  = new EncoderParameter(myEncoder, 50L);
+                                        myEncoderParameters.Param[0] = myEncoderParameter;
+                                        newBitmap.Save(outputStream, jgpEncoder, myEncoderParameters); 
+                                        bytes = outputStream.ToArray();
+                                    }
 
                                 }
                             }
