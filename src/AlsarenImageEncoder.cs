@@ -115,7 +115,7 @@ namespace Alsaren.vCloud.Common.Vid2.Codec
                                     var myEncoder           = Encoder.Quality;
                                     using (var myEncoderParameters = new EncoderParameters(1))
                                     {
-                                        var myEncoderParameter  = new EncoderParameter(myEncoder, 50L);
+                                        var myEncoderParameter = new EncoderParameter(myEncoder, 50L);
                                         myEncoderParameters.Param[0] = myEncoderParameter;
                                         newBitmap.Save(outputStream, jgpEncoder, myEncoderParameters); 
                                         bytes = outputStream.ToArray();
