@@ -109,15 +109,15 @@ namespace Alsaren.vCloud.Common.Vid2.Codec
                             using (var outputStream = new MemoryStream())
                             {
 
-                                var jgpEncoder = ImageCodecInfo.GetImageEncoders().FirstOrDefault(x => x.FormatID == ImageFormat.Jpeg.Guid);
-                                if (jgpEncoder != null)
+                                var jpegEncoder = ImageCodecInfo.GetImageEncoders().FirstOrDefault(x => x.FormatID == ImageFormat.Jpeg.Guid);
+                                if (jpegEncoder != null)
                                 {
                                     var myEncoder           = Encoder.Quality;
                                     using (var myEncoderParameters = new EncoderParameters(1))
                                     {
                                         var myEncoderParameter = new EncoderParameter(myEncoder, 50L);
                                         myEncoderParameters.Param[0] = myEncoderParameter;
-                                        newBitmap.Save(outputStream, jgpEncoder, myEncoderParameters); 
+                                        newBitmap.Save(outputStream, jpegEncoder, myEncoderParameters); 
                                         bytes = outputStream.ToArray();
                                     }
 
