@@ -112,12 +112,10 @@ namespace Alsaren.vCloud.Common.Vid2.Codec
                                 var jpegEncoder = ImageCodecInfo.GetImageEncoders().FirstOrDefault(x => x.FormatID == ImageFormat.Jpeg.Guid);
                                 if (jpegEncoder != null)
                                 {
-                                    var myEncoder           = Encoder.Quality;
-                                    using (var myEncoderParameters = new EncoderParameters(1))
+                                    using (var encoderParameters = new EncoderParameters(1))
                                     {
-                                        var myEncoderParameter = new EncoderParameter(myEncoder, 50L);
-                                        myEncoderParameters.Param[0] = myEncoderParameter;
-                                        newBitmap.Save(outputStream, jpegEncoder, myEncoderParameters); 
+                                        encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, 50L);
+                                        newBitmap.Save(outputStream, jpegEncoder, encoderParameters);
                                         bytes = outputStream.ToArray();
                                     }
 
